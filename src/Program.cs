@@ -24,6 +24,7 @@ namespace LeapMotionSpeakerController
 
         public Program()
         {
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => OnApplicationQuit();
             controller.EnableGesture(Gesture.GestureType.TYPE_SCREEN_TAP);
 
             if (!sp.IsOpen) {

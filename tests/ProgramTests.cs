@@ -70,12 +70,13 @@ namespace LeapMotionSpeakerController.Tests
         [Theory]
         [InlineData("3\n")]
         [InlineData("\n")]
-        public void LeavingExitsWithCodeOneAndSendsNothing(string answers)
+        public void LeavingExitsWithCodeOneClosesThePortAndSendsNothing(string answers)
         {
             var (exitCode, screen, sent) = Run(answers);
 
             Assert.Equal(1, exitCode);
             Assert.Contains("Exiting application, good bye!!", screen);
+            Assert.Contains("connection closed!", screen);
             Assert.Equal("", sent);
         }
 
