@@ -16,16 +16,11 @@ namespace Leap
         }
     }
 
-    public class Finger
+    public class FingerList : List<bool>
     {
-        public bool IsExtended;
-    }
-
-    public class FingerList : List<Finger>
-    {
-        public List<Finger> Extended()
+        public List<bool> Extended()
         {
-            return FindAll(finger => finger.IsExtended);
+            return FindAll(extended => extended);
         }
     }
 
@@ -58,7 +53,7 @@ namespace Leap
             {
                 foreach (char finger in lines.Dequeue().Replace(" ", ""))
                 {
-                    frame.Fingers.Add(new Finger { IsExtended = finger == '1' });
+                    frame.Fingers.Add(finger == '1');
                 }
             }
             return frame;
