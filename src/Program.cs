@@ -18,7 +18,7 @@ namespace LeapMotionSpeakerController
         string userInput = " ";
         string notesToPrint = " ";
         string mary = " 5  4  3  4  5  5  5  4  4  4  5  7  7  5  4  3  4  5  5  5  5  4  4  5  4  3 ";
-        string other = " 7  7  1  7  3  2  7  7  1  7  4  3  7  7  7  5  3  2  1  6  6  5  3  4  3";
+        string happyBirthday = " 7  7  1  7  3  2  7  7  1  7  4  3  7  7  7  5  3  2  1  6  6  5  3  4  3";
         Leap.Controller controller = new Leap.Controller();
         Leap.Frame frame = new Leap.Frame();
 
@@ -96,7 +96,7 @@ namespace LeapMotionSpeakerController
             }
             else if (userInput == "2")
             {
-                return other;
+                return happyBirthday;
             }
             else
             {
