@@ -115,9 +115,7 @@ namespace LeapMotionSpeakerController
             frame = controller.Frame();
             // Only extended fingers count, across every hand in the frame, so two open hands give
             // 10 and send 'j'.
-            int numFingers = frame.Fingers.Extended().Count;
-
-            return numFingers;
+            return frame.Fingers.Extended().Count;
 
         }
         /**
@@ -127,8 +125,7 @@ namespace LeapMotionSpeakerController
             char[] sendToSerial = new char[1];
             // Adds 96 so the finger count becomes a lowercase letter: 0 gives '`', 1 gives 'a', 5
             // gives 'e'. The device receives one such byte per loop pass.
-            char outputtedVal = Convert.ToChar(output+96);
-            sendToSerial[0] = outputtedVal;
+            sendToSerial[0] = Convert.ToChar(output+96);
             if (sp.IsOpen) {
                 sp.Write(sendToSerial, 0, 1);
             }
